@@ -121,7 +121,7 @@ namespace Library
 			if (n2.IndexOf('\\') == -1) n2 = '\0' + n2;
 
 			// Test
-			if (string.Compare(n1,n2,true) > 0) {
+			if (string.Compare(n1,n2,StringComparison.OrdinalIgnoreCase) > 0) {
 				this.Items [b] = d2;
 				this.Items [b + 1] = d1;
 				}

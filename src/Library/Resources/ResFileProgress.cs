@@ -1,0 +1,10 @@
+using System;
+
+namespace Library.Resources
+{
+	//*** Progress feedback callback ***
+
+	public delegate bool ResFileProgress (int Percent);
+
+// Namespace
+}
