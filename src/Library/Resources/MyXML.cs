@@ -78,8 +78,9 @@ namespace Library.Resources
 		} // Next tag
 
 	// Anything else is no markup: handed on as text for the handler to refuse, then refused
-	if (Text.Substring(at).Trim().Length > 0) {
-		the_handler(the_user,Text.Substring(at));
+	string rest = Text.Substring(at);
+	if (rest.Trim().Length > 0) {
+		the_handler(the_user,rest);
 		throw new Exception("Library.Resources.MyXML.Parse() - Invalid markup at position " + at);
 		}
 	}
