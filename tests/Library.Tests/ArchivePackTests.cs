@@ -103,11 +103,17 @@ namespace Library.Tests
 	{
 		string folder = Folder("replace");
 		ArchivePack pack = Pack(folder,"a.txt");
+		Put(folder + "src/b.txt","a.txt");
+		pack.DoBackup("b.txt",folder + "src/");
 		Put(folder + "src/a.txt","new content");
 		pack.DoBackup("a.txt",folder + "src/");
 
+		// b.txt keeps the content that a.txt had
+		pack.DoRestore("b.txt",folder + "dst/");
+		Assert.Equal("a.txt",File.ReadAllText(folder + "dst/b.txt"));
+
 		pack = Load(folder + "test.arc");
-		Assert.Single(pack.List.Items);
+		Assert.Equal(2,pack.List.Items.Count);
 		pack.DoRestore("a.txt",folder + "dst/");
 		Assert.Equal("new content",File.ReadAllText(folder + "dst/a.txt"));
 		Assert.NotEqual(0xCBF43926,At(pack,"a.txt").CRC);
@@ -145,7 +151,13 @@ namespace Library.Tests
 	{
 		string folder = Folder("remove");
 		ArchivePack pack = Pack(folder,"a.txt","b.txt");
-		pack.DoRemove("a.txt");
+		Put(folder + "src/c.txt","b.txt");
+		Put(folder + "src/d.txt","b.txt");
+		pack.DoBackup(new[] {"c.txt","d.txt"},folder + "src/");
+
+		// c.txt and d.txt share the stored content of b.txt
+		pack.DoRemove("c.txt");
+		pack.DoRemove(new[] {"a.txt","d.txt"});
 
 		pack = Load(folder + "test.arc");
 		Assert.Equal(-1,pack.List.Find("a.txt"));

@@ -73,7 +73,7 @@ namespace Library
 	check.Start();
 
 // Variables
-int size, want, size_max;
+long size; int want, size_max;
 FileStream file;
 
 byte[] buf;
@@ -84,7 +84,7 @@ file = new FileStream(full_in,System.IO.FileMode.Open,System.IO.FileAccess.Read)
 FileStream file_out = new FileStream(full_out,System.IO.FileMode.Create,System.IO.FileAccess.Write);
 
 // File size
-size = (int) file.Length;
+size = file.Length;
 
 // Set max buffer size
 size_max = 4096 * 1024;
@@ -93,7 +93,7 @@ size_max = 4096 * 1024;
 while (size > 0) {
 
 	// Set chunk size
-	want = Math.Min(size,size_max);
+	want = (int) Math.Min(size,size_max);
 
 	// Allocate memory
 	buf = new byte [want];
@@ -145,7 +145,7 @@ try {
 			File.SetAttributes(full_out,File.GetAttributes(full_out) & ~FileAttributes.ReadOnly);
 
 // Variables
-int size, want, size_max;
+long size; int want, size_max;
 FileStream file, file_out;
 
 byte[] buf;
@@ -156,7 +156,7 @@ file = new FileStream(full_in,System.IO.FileMode.Open,System.IO.FileAccess.Read)
 file_out = new FileStream(full_out,System.IO.FileMode.Create,System.IO.FileAccess.Write);
 
 // File size
-size = (int) file.Length;
+size = file.Length;
 
 // Set max buffer size
 size_max = 4096 * 1024;
@@ -165,7 +165,7 @@ size_max = 4096 * 1024;
 while (size > 0) {
 
 	// Set chunk size
-	want = Math.Min(size,size_max);
+	want = (int) Math.Min(size,size_max);
 
 	// Allocate buffer
 	buf = new byte [want];

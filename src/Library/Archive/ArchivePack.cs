@@ -173,7 +173,7 @@ if (old.Length > 0) {
 	string[] todel = old.Split('\t');
 
 	// Delete in archive
-	full.Delete(Name,todel);
+	full.Delete(Name,SectionsUnused(todel,replace_it));
 
 	// Delete from ram list
 	for (p = size; p > 0; p--)
@@ -338,7 +338,7 @@ foreach (string s in old_n) {
 	// Remove from archive
 	ResFile full = new ResFile();
 	full.Progress += new ResFileProgress(CallbackProgress);
-	full.Delete(Name,todel);
+	full.Delete(Name,SectionsUnused(todel,replace_it));
 
 	// Remove from list
 	for (a = z; a > 0; a--)
@@ -376,11 +376,13 @@ foreach (string s in old_n) {
 	// Make sections
 	string[] names = new string[1];
 	names[0] = item.GetName();
+	bool[] remove_it = new bool[List.Items.Count];
+	remove_it[the_item] = true;
 
 	// Remove file
 	ResFile full = new ResFile();
 	full.Progress += new ResFileProgress(CallbackProgress);
-	full.Delete(Name,names);
+	full.Delete(Name,SectionsUnused(names,remove_it));
 
 	// Remove from list
 	List.Items.RemoveAt (the_item);
@@ -464,6 +466,32 @@ File.Delete(list_name);
 			} // Next item
 
 		return r;
+	}
+
+
+	//*** Sections that no item but the marked ones uses ***
+	//
+	// Items of the same content share one section
+	//
+
+	private string[] SectionsUnused (string[] the_names, bool[] the_marked)
+	{
+	string r = string.Empty;
+	int a;
+
+	foreach (string s in the_names) {
+		for (a = 0; a < List.Items.Count; a++)
+			if (!the_marked[a] && ((ArchiveItem) List.Items[a]).GetName() == s)
+				break;
+
+		// Unused
+		if (a == List.Items.Count) {
+			if (r.Length > 0) r += '\t';
+			r += s;
+			}
+		}
+
+	return r.Split('\t');
 	}
 
 
